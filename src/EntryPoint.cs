@@ -64,7 +64,7 @@ namespace Plugin
                 {
                     item.Dsn = Consts.SentryDsn;
                     item.SendDefaultPii = true;
-                    item.StackTraceMode = global::Sentry.StackTraceMode.Enhanced;
+                    item.StackTraceMode = Sentry.StackTraceMode.Enhanced;
                     item.MaxBreadcrumbs = 100;
                     item.Environment = Consts.ReleaseType;
                     item.Release = Consts.ReleaseVersion;
