@@ -16,7 +16,7 @@ namespace Plugin.Extensions
             var sink = new IikoSink(formatProvider);
             // Verbose minimum passes every event through; filtering, if any, happens in the
             // logger's own minimum level.
-            return loggerConfiguration.Sink(sink, LogEventLevel.Verbose, null);
+            return loggerConfiguration.Sink(sink, LogEventLevel.Verbose);
         }
     }
 }
